@@ -28,11 +28,11 @@ public class CameraChanger : MonoBehaviour
         if (other.CompareTag("Maze"))
         {
             Debug.Log("EYOO MAZE " + other.tag + " " + other.name);
-            maze.Prioritize();
+            PrioritizeCam(maze);
         }
         else if (other.CompareTag("Restaurant"))
         {
-            restaurant.Prioritize();
+            PrioritizeCam(restaurant);
         } 
         else if (other.CompareTag("Player"))
         {
