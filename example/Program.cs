@@ -73,7 +73,7 @@ public static class Program
             Console.WriteLine($"{player.name} at {player.transform.position} facing {player.transform.eulerAngles.y:F0} running {player.GetComponent<Animator>().GetBool("running")} indicator {player.interactIndicator.activeSelf}");
         foreach (var guard in Object.FindObjectsOfType<EnemyAI>())
             Console.WriteLine($"{guard.name} at {guard.transform.position} facing {GameObject.Find(guard.name + "Visuals").transform.eulerAngles.y:F0}");
-        if (Host.LiveCamera != null) Console.WriteLine("live camera " + Host.LiveCamera.name);
+        if (Host.LiveCamera is { } live) Console.WriteLine("live camera " + live.name);
         if (bar != null) Console.WriteLine($"bar {bar.Fill:F1}");
         if (FoodManager.Instance != null) Console.WriteLine("hasEaten " + FoodManager.Instance.hasEaten);
         foreach (var source in Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying))
