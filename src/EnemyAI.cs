@@ -66,7 +66,7 @@ public class EnemyAI : MonoBehaviour
         {
             // Reached when the visual yaw is within slackSpace degrees of the target: target 90
             // with slack 1 accepts 89 < y < 91.
-            if (enemyVisuals.transform.eulerAngles.y > (currentTargetRotation.transform.eulerAngles.y - slackSpace) && enemyVisuals.transform.eulerAngles.y < (currentTargetRotation.transform.eulerAngles.y + slackSpace))
+            if (Mathf.Abs(Mathf.DeltaAngle(enemyVisuals.transform.eulerAngles.y, currentTargetRotation.transform.eulerAngles.y)) < slackSpace)
             {
                 Debug.Log("Rotation target has been reached");
                 pauseRotation = true;

@@ -68,9 +68,9 @@ public class PlayerController : MonoBehaviour
                     * (takesInput ? 1.0f : 0f)
             );
 
-            // When a camera is found, the camera projection below replaces this result, using the
-            // raw axis values rather than the transformed ones.
-            movement = transform.TransformDirection(movement);
+            // Without a camera the input is relative to the player; with one, the camera projection
+            // below uses the raw axis values rather than transformed ones.
+            if (m_Cam == null) movement = transform.TransformDirection(movement);
 
             if (m_Cam != null) {
                 // Flattening to the XZ plane keeps a tilted camera from pushing the player into or

@@ -66,6 +66,7 @@ public class GameTests : IDisposable
     {
         Park();
         Find("Main Camera").transform.rotation = Quaternion.Euler(30, 90, 0);
+        Find("Player1").transform.rotation = Quaternion.Euler(0, 90, 0);
         Host.SetAxis("Vertical", 1);
         Host.SetAxis("HorizontalP2", 1);
         Frames(1);
@@ -160,6 +161,9 @@ public class GameTests : IDisposable
         Assert.Equal(reached, visuals.eulerAngles.y);
         Frames(0.6f);
         Assert.InRange(visuals.eulerAngles.y, 1, 45);
+        visuals.rotation = Quaternion.Euler(0, -30, 0);
+        Frames(1.2f);
+        Assert.InRange(visuals.eulerAngles.y, 1, 89);
         Host.Set(Get<EnemyAI>("Watchman"), "isStationary", false);
         Step();
         Assert.Equal(270, visuals.localRotation.eulerAngles.y, 2);
