@@ -70,9 +70,10 @@ public class PlayerController : MonoBehaviour
 
             // Without a camera the input is relative to the player; with one, the camera projection
             // below uses the raw axis values rather than transformed ones.
-            if (m_Cam == null) movement = transform.TransformDirection(movement);
-
-            if (m_Cam != null) {
+            if (m_Cam == null) {
+                movement = transform.TransformDirection(movement);
+            }
+            else {
                 // Flattening to the XZ plane keeps a tilted camera from pushing the player into or
                 // off the ground; normalizing restores full speed after the flattening.
                 m_CamForward = Vector3.Scale(m_Cam.forward, new Vector3(1, 0, 1)).normalized;
